@@ -80,6 +80,21 @@ namespace Peldador.Loophole.NetFramework.Tests
         }
 
         [Fact]
+        public async Task AjaxGetSendsParametersAsQueryString()
+        {
+            string address;
+            using (var listener = Listen(out address))
+            {
+                var received = Reply(listener, 200, "[1,2]");
+                var json = JObject.Parse(new NetFrameworkBridge().Ajax.Run(address + "scores", "GET", "utf-8", "{\"level\":\"2\"}"));
+
+                Assert.Equal(200, (int)json["errorCode"]);
+                Assert.Equal("[1,2]", (string)json["text"]);
+                Assert.Equal("GET /scores?level=2 ", await received);
+            }
+        }
+
+        [Fact]
         public void AjaxReportsHttpAndAddressErrorsInTheJson()
         {
             var ajax = new NetFrameworkBridge().Ajax;

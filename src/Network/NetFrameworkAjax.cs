@@ -15,7 +15,8 @@ namespace Peldador.Loophole.NetFramework.Network {
             if (method.TryToHttpMethod(out http))
             {
                 var parameters = (System.Collections.Specialized.NameValueCollection)null;
-                // Without parameters the request goes out with an empty body.
+                // Without parameters a GET goes out with no query string and any other method with an
+                // empty body.
                 if(!parametersJson.IsJavascriptParameterNull()){
                     parameters = parametersJson.ToNameValueCollection();
                 }

@@ -31,7 +31,13 @@ namespace Peldador.Loophole.NetFramework.Network
             WebHeaderCollection headers = null;
             try
             {
-                if (parameters != null)
+                if (method == HttpMethod.GET)
+                {
+                    // A GET has no body: its parameters, if any, go out as the query string.
+                    client.QueryString = parameters;
+                    responseText = client.DownloadString(addressUri);
+                }
+                else if (parameters != null)
                 {
                     // Parameters are sent form-encoded, and the reply is decoded with the
                     // requested encoding.
