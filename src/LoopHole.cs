@@ -45,11 +45,15 @@ namespace Peldador.Loophole.NetFramework
             // The emulation key may not exist yet, so it is created and then reopened writable.
             if (browserEmulationKey == null)
             {
-                internetExplorerKey.CreateSubKey(FEATURE_BROWSER_EMULATION);
+                internetExplorerKey.CreateSubKey(FEATURE_BROWSER_EMULATION).Close();
                 browserEmulationKey = internetExplorerKey.OpenSubKey(FEATURE_BROWSER_EMULATION, true);
             }
             // One DWORD value per executable name, replacing any earlier value.
             browserEmulationKey.SetValue(executableName, internetExplorerVersion, RegistryValueKind.DWord);
+            browserEmulationKey.Close();
+            internetExplorerKey.Close();
+            softwareKey.Close();
+            registry.Close();
         }
     }
 }

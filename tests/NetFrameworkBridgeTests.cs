@@ -86,11 +86,11 @@ namespace Peldador.Loophole.NetFramework.Tests
             using (var listener = Listen(out address))
             {
                 var received = Reply(listener, 200, "[1,2]");
-                var json = JObject.Parse(new NetFrameworkBridge().Ajax.Run(address + "scores", "GET", "utf-8", "{\"level\":\"2\"}"));
+                var json = JObject.Parse(new NetFrameworkBridge().Ajax.Run(address + "scores?game=a", "GET", "utf-8", "{\"level\":\"2\",\"team\":\"R&D\"}"));
 
                 Assert.Equal(200, (int)json["errorCode"]);
                 Assert.Equal("[1,2]", (string)json["text"]);
-                Assert.Equal("GET /scores?level=2 ", await received);
+                Assert.Equal("GET /scores?game=a&level=2&team=R%26D ", await received);
             }
         }
 

@@ -33,9 +33,17 @@ namespace Peldador.Loophole.NetFramework.Network
             {
                 if (method == HttpMethod.GET)
                 {
-                    // A GET has no body: its parameters, if any, go out as the query string.
-                    client.QueryString = parameters;
-                    responseText = client.DownloadString(addressUri);
+                    // A GET has no body: its parameters, if any, go out escaped in the query string,
+                    // after any query that the address already has.
+                    var requestAddress = addressUri.GetLeftPart(UriPartial.Query);
+                    if (parameters != null)
+                    {
+                        foreach (var key in parameters.AllKeys)
+                        {
+                            requestAddress += (requestAddress.Contains("?") ? "&" : "?") + Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(parameters[key]);
+                        }
+                    }
+                    responseText = client.DownloadString(requestAddress);
                 }
                 else if (parameters != null)
                 {
