@@ -20,7 +20,7 @@ namespace Peldador.Loophole.NetFramework
             // "C:\Games\a\index.html" gives segments "/", "C:/", "Games/", "a/", "index.html".
             var uri = new Uri(fullPath);
             var driveLetter = '\0';
-            var path = (string)null;
+            string path = null;
             for (var i = DRIVE_LETTER_INDEX; i < uri.Segments.Length; i++)
             {
                 var segment = uri.Segments[i];
@@ -36,22 +36,22 @@ namespace Peldador.Loophole.NetFramework
 
         public static void ConfigureInternetExplorerVersion(string executableName, InternetExplorerVersion internetExplorerVersion)
         {
-            var is64BitProcess = Environment.Is64BitOperatingSystem;
+            var is64BitOperatingSystem = Environment.Is64BitOperatingSystem;
             // The registry view follows the bitness of the operating system.
-            var registry = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, is64BitProcess ? RegistryView.Registry64 : RegistryView.Registry32);
+            var registry = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
             var softwareKey = registry.OpenSubKey(SOFTWARE_KEY);
-            var internetExplorerKey = softwareKey.OpenSubKey(MICROSOFT_KEY).OpenSubKey(INTERNET_EXPLORER_KEY).OpenSubKey(MAIN_KEY).OpenSubKey(FEATURE_CONTROL_KEY, true);
-            var browserEmulationKey = internetExplorerKey.OpenSubKey(FEATURE_BROWSER_EMULATION, true);
+            var featureControlKey = softwareKey.OpenSubKey(MICROSOFT_KEY).OpenSubKey(INTERNET_EXPLORER_KEY).OpenSubKey(MAIN_KEY).OpenSubKey(FEATURE_CONTROL_KEY, true);
+            var browserEmulationKey = featureControlKey.OpenSubKey(FEATURE_BROWSER_EMULATION, true);
             // The emulation key may not exist yet, so it is created and then reopened writable.
             if (browserEmulationKey == null)
             {
-                internetExplorerKey.CreateSubKey(FEATURE_BROWSER_EMULATION).Close();
-                browserEmulationKey = internetExplorerKey.OpenSubKey(FEATURE_BROWSER_EMULATION, true);
+                featureControlKey.CreateSubKey(FEATURE_BROWSER_EMULATION).Close();
+                browserEmulationKey = featureControlKey.OpenSubKey(FEATURE_BROWSER_EMULATION, true);
             }
             // One DWORD value per executable name, replacing any earlier value.
             browserEmulationKey.SetValue(executableName, internetExplorerVersion, RegistryValueKind.DWord);
             browserEmulationKey.Close();
-            internetExplorerKey.Close();
+            featureControlKey.Close();
             softwareKey.Close();
             registry.Close();
         }
