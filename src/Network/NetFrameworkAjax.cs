@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Peldador.Loophole.NetFramework;
 
 namespace Peldador.Loophole.NetFramework.Network {
     
@@ -9,18 +8,18 @@ namespace Peldador.Loophole.NetFramework.Network {
         public string Run(string address, string method, string encoding, string parametersJson)
         {
             var network = new NetFrameworkNetwork();
-            var http = HttpMethod.POST;
+            HttpMethod httpMethod;
             // Matching is case-insensitive. An unknown method returns an empty string and sends
             // nothing.
-            if (method.TryToHttpMethod(out http))
+            if (method.TryToHttpMethod(out httpMethod))
             {
-                var parameters = (System.Collections.Specialized.NameValueCollection)null;
+                System.Collections.Specialized.NameValueCollection parameters = null;
                 // Without parameters a GET goes out with no query string and any other method with an
                 // empty body.
                 if(!parametersJson.IsJavascriptParameterNull()){
                     parameters = parametersJson.ToNameValueCollection();
                 }
-                var response = network.Run(address, http, encoding, parameters);
+                var response = network.Run(address, httpMethod, encoding, parameters);
                 return response.ToJSONString();
             }
             return String.Empty;

@@ -39,7 +39,7 @@ namespace Peldador.Loophole.NetFramework.Network
             // Shape is {"errorCode":404,"text":"...","headers":{...}}. Header names are unique
             // because they come from a dictionary.
             var root = new JObject();
-            var response_property = new JProperty(TEXT_JSON_PROPERTY, response.Text);
+            var textProperty = new JProperty(TEXT_JSON_PROPERTY, response.Text);
             var headers = new JObject();
 
             var headersKeysAndValues = response.GetHeadersKeysAndValues();
@@ -48,15 +48,15 @@ namespace Peldador.Loophole.NetFramework.Network
                 var property = new JProperty(keyValue.Key, keyValue.Value);
                 headers.Add(property);
             }
-            var headers_property = new JProperty(HEADERS_JSON_PROPERTY, headers);
+            var headersProperty = new JProperty(HEADERS_JSON_PROPERTY, headers);
             // errorCode is left out entirely when the response carries none.
             if (response.ErrorCode != null)
             {
-                var http_property = new JProperty(HTTP_ERROR_CODE_JSON_PROPERTY, response.ErrorCode.Value);
-                root.Add(http_property);
+                var errorCodeProperty = new JProperty(HTTP_ERROR_CODE_JSON_PROPERTY, response.ErrorCode.Value);
+                root.Add(errorCodeProperty);
             }
-            root.Add(response_property);
-            root.Add(headers_property);
+            root.Add(textProperty);
+            root.Add(headersProperty);
 
             return root.ToString();
         }
