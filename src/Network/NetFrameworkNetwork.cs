@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Text;
 
@@ -26,7 +27,7 @@ namespace Peldador.Loophole.NetFramework.Network
             var encoding = Encoding.GetEncoding(encodingRepresentation);
             var client = new WebClient();
             client.Encoding = encoding;
-            var responseText = (string)null;
+            string responseText = null;
             var errorCode = SUCCESS_ERROR_CODE;
             WebHeaderCollection headers = null;
             try
@@ -80,18 +81,16 @@ namespace Peldador.Loophole.NetFramework.Network
                 }
             }
 
+            var headersDictionary = new System.Collections.Generic.Dictionary<string, string>();
+            // Null headers give an empty header list, never a missing one.
+            if (headers != null)
             {
-                var headersDictionary = new System.Collections.Generic.Dictionary<string, string>();
-                // Null headers give an empty header list, never a missing one.
-                if (headers != null)
+                foreach (var key in headers.AllKeys)
                 {
-                    foreach (var key in headers.AllKeys)
-                    {
-                        headersDictionary.Add(key, headers[key]);
-                    }
+                    headersDictionary.Add(key, headers[key]);
                 }
-                return new NetworkResponse(responseText, errorCode, System.Linq.Enumerable.ToArray(headersDictionary));
             }
+            return new NetworkResponse(responseText, errorCode, headersDictionary.ToArray());
         }
     }
 }
